@@ -979,7 +979,7 @@ public class UIManager : MonoBehaviour
         GameManager.Instance.DestroyObjDestroy();
 
         // During battle, Back toggles pause.
-        backAction = GameManager.Instance.GamePause;
+        backAction = GamePause;
 
         PlayerInfo.Instance.GameStartRatePopupCheck();
 

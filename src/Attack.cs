@@ -1,0 +1,73 @@
+using UnityEngine;
+
+/// <summary>
+/// Damage that EnemyHealth reads from a "PlayerProjectile" collider. With a speed it is a bullet:
+/// it flies along its up, applies its turret's effect to the first enemy it hits and turns off.
+/// </summary>
+public class Attack : MonoBehaviour
+{
+    public float damage = 10f;
+    public float speed = 0f;
+    public ETURRET effectType = ETURRET.NONE;
+
+    [SerializeField] private float slowRatio = 0.5f;
+    [SerializeField] private float slowTime = 2f;
+
+    private bool isHit = false;
+
+    void OnEnable()
+    {
+        isHit = false;
+    }
+
+    void Update()
+    {
+        // Turned off a frame after the hit, so the enemy's own trigger message still sees it.
+        if (isHit)
+        {
+            gameObject.SetActive(false);
+            return;
+        }
+
+        if (speed > 0f)
+        {
+            transform.Translate(transform.up * speed * Time.deltaTime, Space.World);
+        }
+    }
+
+    void OnTriggerEnter2D(Collider2D col)
+    {
+        if (speed <= 0f || isHit || !col.CompareTag("Enemy"))
+        {
+            return;
+        }
+
+        isHit = true;
+        speed = 0f;
+
+        if (effectType == ETURRET.CROWDCONTROL)
+        {
+            GameObject emp;
+            ObjectPoolManager.TryGetNextObject("EMP", transform.position, Quaternion.identity, out emp);
+            return;
+        }
+
+        // A killing hit has already turned the enemy off, and an inactive parent is not found.
+        Enemy enemy = col.GetComponentInParent<Enemy>();
+        if (enemy == null)
+        {
+            return;
+        }
+
+        if (effectType == ETURRET.SHOVE)
+        {
+            enemy.Shove();
+        }
+        else if (effectType == ETURRET.ICEROAD)
+        {
+            enemy.SlowOn(slowRatio);
+            enemy.CancelInvoke("SlowOff");
+            enemy.Invoke("SlowOff", slowTime);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// 터렛 종류 (NONE 은 빈 슬롯)
+public enum ETURRET
+{
+    NONE,
+    NORMAL_SINGLE,
+    NORMAL_MULTIPLE,
+    SHOVE,
+    DRILL,
+    GUIDED_SINGLE,
+    GUIDED_MULTIPLE,
+    SMITE,
+    SPLASH,
+    CROWDCONTROL,
+    LASER,
+    ICEROAD,
+    GRAVITY,
+    PASS,
+    Y,
+    PERCENT,
+    AIREXPLOSION,
+    AIRDOT,
+    FLYTRAP,
+    ALLKILL,
+    AIRBOMB
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// 로그인과 리더보드(최고 점수, 최단 클리어 시간) 싱글톤
+/// </summary>
+public class SocialPlatformManager : MonoBehaviour
+{
+    private static SocialPlatformManager sInstance = null;
+    public static SocialPlatformManager Instance
+    {
+        get
+        {
+            return sInstance;
+        }
+        private set
+        {
+
+        }
+    }
+
+    private const string LEADERBOARD_SCORE = "leaderboard_highscore";
+    private const string LEADERBOARD_TIME = "leaderboard_cleartime";
+
+    private void Awake()
+    {
+        sInstance = this;
+    }
+
+    private void Start()
+    {
+        Social.localUser.Authenticate((success) =>
+        {
+            Debug.Log("Social login : " + success);
+        });
+    }
+
+    public void ScoreReport()
+    {
+        Social.ReportScore(PlayerInfo.Instance.myData.highScore[0], LEADERBOARD_SCORE, (success) => { });
+    }
+
+    // 클리어 시간은 1/100 초 단위
+    public void ScoreTimeReport()
+    {
+        Social.ReportScore((long)(PlayerInfo.Instance.myData.myClearTime * 100f), LEADERBOARD_TIME, (success) => { });
+    }
+
+    public void ShowLeaderBoard()
+    {
+        Social.ShowLeaderboardUI();
+    }
+}
