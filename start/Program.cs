@@ -22,12 +22,9 @@ public static class Program
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
-            string[] a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            if (a.Length == 0 || a[0].StartsWith("#"))
-                continue;
             try
             {
-                Run(a);
+                Execute(line);
             }
             catch (Exception e)
             {
@@ -36,8 +33,12 @@ public static class Program
         }
     }
 
-    static void Run(string[] a)
+    // One command line, as typed.
+    public static void Execute(string line)
     {
+        string[] a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0 || a[0].StartsWith("#"))
+            return;
         switch (a[0])
         {
             case "send" when a.Length >= 3:
@@ -158,7 +159,7 @@ public static class Program
     }
 
     // What a player would see: the visible UI, the camera and the battle line.
-    static string Screen()
+    public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
         GameObject canvas = GameObject.Find("Canvas");
