@@ -34,9 +34,10 @@ public class SocialPlatformManager : MonoBehaviour
         });
     }
 
+    // 이번 판 점수 (GameOver 가 순위 저장 전에 부름, 최고 점수는 리더보드가 가림)
     public void ScoreReport()
     {
-        Social.ReportScore(PlayerInfo.Instance.myData.highScore[0], LEADERBOARD_SCORE, (success) => { });
+        Social.ReportScore((int)PlayerInfo.Instance.score, LEADERBOARD_SCORE, (success) => { });
     }
 
     // 클리어 시간은 1/100 초 단위

@@ -1170,6 +1170,7 @@ public class UIManager : MonoBehaviour
     public void FirstPlayClearToGoHome()
     {
         ADSManager.Instance.LineBannerOff();
+        backAction = QuitASK;
 
         CheckTimeobj();
 
@@ -1287,6 +1288,7 @@ public class UIManager : MonoBehaviour
     public void ScoreSceneToGoPrepareScene()
     {
         AudioManager.PlayButtonClick();
+        backAction = UpgradeSceneToMain;
 
         prepareSceneObj.SetActive(true);
         // Unlike the title-to-shop path, the shop alpha is not reset to 0 here, so the fade starts
@@ -1408,6 +1410,7 @@ public class UIManager : MonoBehaviour
     public void GameOver(bool isClear = false)
     {
         ADSManager.Instance.LineBannerOff();
+        backAction = ScoreSceneToGoHome;
 
         scrollTouchObj.SetActive(false);
         // Music is ducked to 0.1 on the score screen; leaving it restores 0.6.
@@ -1698,6 +1701,7 @@ public class UIManager : MonoBehaviour
     public void PauseToGoHome()
     {
         AudioManager.PlayButtonClick();
+        backAction = QuitASK;
 
 
         mainGameObj.SetActive(false);
@@ -2543,6 +2547,7 @@ public class UIManager : MonoBehaviour
 
     public void SoundOff()
     {
+        soundFirst = false;
         PlayerInfo.Instance.SoundOff();
         if (soundOn)
             soundOn.SetActive(true);
