@@ -47,28 +47,31 @@ public class Planet : MonoBehaviour
 
     public void CustomizeModeOn()
     {
-        isCustomizeMode = true;
-        foreach (GameObject marker in slotMarkers)
-        {
-            marker.SetActive(true);
-        }
-        foreach (PlanetObject turret in turretObjs)
-        {
-            if (turret)
-                turret.CustomizeModeOn();
-        }
+        SetCustomizeMode(true);
+        // Each time the shop shows, Play follows the turrets already on the planet (a fresh save has none).
+        UIManager.Instance.CheckPlayButtonCanPress();
     }
 
     public void CustomizeModeOff()
     {
-        isCustomizeMode = false;
+        SetCustomizeMode(false);
+    }
+
+    // Slot markers and the turrets' shop look, shown only while customizing in the shop.
+    private void SetCustomizeMode(bool isOn)
+    {
+        isCustomizeMode = isOn;
         foreach (GameObject marker in slotMarkers)
         {
-            marker.SetActive(false);
+            marker.SetActive(isOn);
         }
         foreach (PlanetObject turret in turretObjs)
         {
-            if (turret)
+            if (!turret)
+                continue;
+            if (isOn)
+                turret.CustomizeModeOn();
+            else
                 turret.CustomizeModeOff();
         }
     }

@@ -19,13 +19,6 @@ public class ScrollObject : MonoBehaviour, IPointerClickHandler, IBeginDragHandl
     private bool canDragDrop = false;
     private bool isDrag = false;
 
-    // Each time the shop shows, Play follows the turrets already on the planet (a fresh save has none).
-    void OnEnable()
-    {
-        if (UIManager.Instance)
-            UIManager.Instance.CheckPlayButtonCanPress();
-    }
-
     public void CheckCanBuyColor()
     {
         decimal price = PlayerInfo.Instance.GetTurretPrice(turretType);
