@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Damage that EnemyHealth reads from a "PlayerProjectile" collider. With a speed it is a bullet:
-/// it flies along its up, applies its turret's effect to the first enemy it hits and turns off.
+/// it flies along its up, applies its turret's effect to the first enemy it hits and turns off, or where it leaves the view.
 /// </summary>
 public class Attack : MonoBehaviour
 {
@@ -32,6 +32,14 @@ public class Attack : MonoBehaviour
         if (speed > 0f)
         {
             transform.Translate(transform.up * speed * Time.deltaTime, Space.World);
+
+            // A bullet ends where it leaves the camera's view: what waits off screen is not hit.
+            Camera cam = Camera.main;
+            Vector3 scrPoint = cam.WorldToScreenPoint(transform.position);
+            if (scrPoint.x < 0 || scrPoint.y < 0 || scrPoint.x > cam.pixelWidth || scrPoint.y > cam.pixelHeight)
+            {
+                gameObject.SetActive(false);
+            }
         }
     }
 

@@ -320,9 +320,12 @@ public class BattleTests
         Game.Do("wait 0.1");
         Assert.True(Game.Shown("bossWarning"));
         Assert.Empty(OfType(EENEMYTYPE.TYPE_01));
-        Game.Do("wait 7.5");
+        // Alive off screen through its warning, out of the top turret's reach, and then given its hp.
+        Game.Do("wait 2.1");
         Enemy boss = Enemies().Single(e => e.isBoss);
         Assert.Equal("UniqueBoss(Clone)", boss.name);
+        Assert.Equal(40000f, boss.enemyHealth.hp);
+        Game.Do("wait 5.4");
         return boss.enemyHealth;
     }
 
@@ -330,7 +333,7 @@ public class BattleTests
     [Fact]
     public void UniqueBossFirstClearThenTimedClear()
     {
-        Battle(1000);
+        Battle(1000, ETURRET.NORMAL_SINGLE);
         EnemyHealth boss = UniqueBossArrives();
         boss.HurtDamage(boss.hp);
         Game.Do("wait 0.1");
