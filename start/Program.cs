@@ -1,5 +1,6 @@
 // The host: loads scene 0 and turns typed commands (one a line on standard input) into a player's taps.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Text;
@@ -35,6 +36,15 @@ public static class Program
 
     // One command line, as typed.
     public static void Execute(string line)
+    {
+        UIManager ui = UIManager.Instance;
+        Command(line);
+        // A tap that loaded scene 0 again: its first frame runs the new Starts, as at start.
+        if (UIManager.Instance != ui)
+            Engine.Frame(Step);
+    }
+
+    static void Command(string line)
     {
         string[] a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (a.Length == 0 || a[0].StartsWith("#"))
@@ -165,6 +175,38 @@ public static class Program
         GameObject canvas = GameObject.Find("Canvas");
         if (canvas != null)
             Print(canvas.transform, 0, sb);
+        // What the camera shows outside the UI: the planet's turn, the background, and the live objects of the battle by kind.
+        GameManager gm = GameManager.Instance;
+        Planet planet = gm.myPlanet;
+        BackGroundLoop bg = Find("BackGroundLoop").GetComponent<BackGroundLoop>();
+        sb.AppendFormat(Inv, "planet angle {0:0.#}  background x {1:0.#} {2:0.#} {3:0.#}\n", planet.transform.eulerAngles.z,
+            bg.obj01.position.x, bg.obj02.position.x, bg.obj03.position.x);
+        Transform pools = Find("ObjectPoolManager").transform;
+        SortedDictionary<string, int> live = new SortedDictionary<string, int>();
+        int enemies = 0;
+        foreach (GameObject go in Engine.AllObjects)
+        {
+            if (!go.activeInHierarchy)
+                continue;
+            Enemy en = go.GetComponent<Enemy>();
+            string kind = go.name.Replace("(Clone)", "");
+            if (en != null && !go.GetComponent<EnemyHealth>().isPreview)
+            {
+                kind = en.myEnemyType.ToString();
+                enemies++;
+            }
+            else if (en != null || (go.transform.parent != pools && kind != "CoinEffect" && kind != "spawnPos" && kind != "Moon"))
+                continue;
+            int n;
+            live[kind] = live.TryGetValue(kind, out n) ? n + 1 : 1;
+        }
+        List<string> shown = new List<string>();
+        foreach (KeyValuePair<string, int> k in live)
+            shown.Add(k.Key + " " + k.Value);
+        if (Ads.AdService.BannerVisible)
+            shown.Add("banner");
+        if (shown.Count > 0)
+            sb.Append(string.Join("  ", shown)).Append('\n');
         if (PlayerInfo.Instance != null && UIManager.Instance != null && Scene.InShop())
         {
             Transform w = GameManager.Instance.myPlanet.weaponTrans;
@@ -176,15 +218,6 @@ public static class Program
         }
         Camera cam = Camera.main;
         sb.AppendFormat(Inv, "camera {0:0.##} {1:0.##} {2:0.##}\n", cam.transform.position.x, cam.transform.position.y, cam.orthographicSize);
-        int enemies = 0;
-        foreach (GameObject go in Engine.AllObjects)
-        {
-            Enemy en = go.GetComponent<Enemy>();
-            if (en != null && go.activeInHierarchy && !go.GetComponent<EnemyHealth>().isPreview)
-                enemies++;
-        }
-        GameManager gm = GameManager.Instance;
-        Planet planet = gm.myPlanet;
         sb.AppendFormat(Inv, "wave {0}  hp {1:0}/{2:0}  enemies {3}  score {4}  coin {5}\n", (int)gm.WaveNum, Scene.PlanetHp(planet), planet.planetMaxHp,
             enemies, (int)PlayerInfo.Instance.score, ((decimal)PlayerInfo.Instance.myData.coin).ToString("0", Inv));
         return sb.ToString();
