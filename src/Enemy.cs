@@ -323,23 +323,28 @@ public class Enemy : MonoBehaviour
 
         while(true)
         {
+            if (isMovePause)
+            {
+                yield return null;
+                continue;
+            }
+
             totalTime += Time.deltaTime;
 
             if (totalTime >= waitDuration)
             {
-                // After waitDuration the model turns for 2 seconds. rotPerSec degrees are applied
-                // once per frame, not scaled by deltaTime.
+                // After waitDuration the model turns for 2 seconds at rotPerSec degrees a second.
                 if (rotTotalTime < rotDuration)
                 {
                     rotTotalTime += Time.deltaTime;
 
                     if(rotateCW)
                     {
-                        modelTrans.Rotate(0, 0, -rotPerSec);
+                        modelTrans.Rotate(0, 0, -rotPerSec * Time.deltaTime);
                     }
                     else
                     {
-                        modelTrans.Rotate(0, 0, rotPerSec);
+                        modelTrans.Rotate(0, 0, rotPerSec * Time.deltaTime);
                     }
                 }
             }
@@ -356,6 +361,12 @@ public class Enemy : MonoBehaviour
     {
         while (true)
         {
+            if (isMovePause)
+            {
+                yield return null;
+                continue;
+            }
+
             float nowMoveDelta = moveSpeed * slowRatio * Time.deltaTime;
             transform.Translate(moveDir * nowMoveDelta, Space.World);
 
@@ -370,6 +381,12 @@ public class Enemy : MonoBehaviour
 
         while (true)
         {
+            if (isMovePause)
+            {
+                yield return null;
+                continue;
+            }
+
             totalTime += Time.deltaTime;
             if(totalTime >= intervalTime)
             {
@@ -400,6 +417,12 @@ public class Enemy : MonoBehaviour
 
         while (true)
         {
+            if (isMovePause)
+            {
+                yield return null;
+                continue;
+            }
+
             totalTime += Time.deltaTime;
             if (totalTime >= intervalTime)
             {
@@ -433,7 +456,9 @@ public class Enemy : MonoBehaviour
         {
             transform.DOMove(Vector3.up * dist, 0.5f).SetRelative().SetEase(Ease.OutCubic).OnComplete(() =>
             {
-                Invoke("ReMove", stopTime);
+                // A pending ReMove is an EMP stun that outlasts the shove; it keeps its end time.
+                if (!IsInvoking("ReMove"))
+                    Invoke("ReMove", stopTime);
             });
         }
         else
@@ -444,13 +469,13 @@ public class Enemy : MonoBehaviour
                 return;
             }
 
-            // isMovePause is only read by MoveCorou and PreviewMoveCorou. The straight, rotate and
-            // zigzag patterns keep moving during a shove.
+            // Every move coroutine waits while isMovePause is set; only the shove tween moves the enemy.
             isMovePause = true;
 
             transform.DOMove(-moveDir * dist, 0.5f).SetRelative().SetEase(Ease.OutCubic).OnComplete(() =>
             {
-                Invoke("ReMove", stopTime);
+                if (!IsInvoking("ReMove"))
+                    Invoke("ReMove", stopTime);
             });
         }
     }
@@ -468,7 +493,8 @@ public class Enemy : MonoBehaviour
         isMovePause = true;
         transform.DOMove(moveDir * dist * Random.Range(0.8f, 1.0f), 0.5f).SetRelative().SetEase(Ease.OutCubic).OnComplete(() =>
         {
-            Invoke("ReMove", stopTime);
+            if (!IsInvoking("ReMove"))
+                Invoke("ReMove", stopTime);
         });
     }
 

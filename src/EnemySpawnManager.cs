@@ -199,10 +199,8 @@ public class EnemySpawnManager : MonoBehaviour
             yield return new WaitUntil(() => { return !warnObj.activeSelf; });
         }
 
-        // Multiplying by deltaTime turns degrees per second into a per-frame step using the frame
-        // time at spawn; all eight enemies share that step.
+        // All eight enemies share one turn rate, in degrees a second.
         float rotPerSec = UnityEngine.Random.Range(150f, 210f);
-        rotPerSec *= Time.deltaTime;
 
         for (int i = 0; i < 8; i++)
         {

@@ -2116,6 +2116,7 @@ public class UIManager : MonoBehaviour
         if (!upgradeCanvas.gameObject.activeSelf)
         {
             upgradeCanvas.gameObject.SetActive(true);
+            upgradeCanvas.alpha = 1f;
         }
 
         if (inappCanvas.gameObject.activeSelf)

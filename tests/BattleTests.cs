@@ -184,6 +184,27 @@ public class BattleTests
         Clean();
     }
 
+    // Rotate pattern: each enemy turns 300-420 degrees over its 2 s turn, whatever the frame rate.
+    [Fact]
+    public void RotatePatternTurnsByTimeNotFrames()
+    {
+        Battle(1000);
+        Esm.SendMessage("SpawnPatternRotateRandom");
+        Assert.True(RunUntil(() => OfType(EENEMYTYPE.TYPE_04).Count > 0, 3f));
+        Enemy e = OfType(EENEMYTYPE.TYPE_04)[0];
+        Transform model = (Transform)Scene.Get(e, "modelTrans");
+        float turned = 0f, z = model.eulerAngles.z;
+        for (int i = 0; i < 5 * 90; i++)
+        {
+            e.gameObject.transform.position = new Vector3(3f, 5f, 0f);
+            Engine.Frame(1f / 90f);
+            turned += (model.eulerAngles.z - z + 540f) % 360f - 180f;
+            z = model.eulerAngles.z;
+        }
+        Assert.InRange(Mathf.Abs(turned), 300f, 425f);
+        Clean();
+    }
+
     // Turret kill: a turret's bullet kills the enemy in its line, paying 30-49 coins (into roundGetCoin too) and 50 score.
     [Fact]
     public void TurretBulletKillPaysCoinAndScore()
@@ -210,7 +231,7 @@ public class BattleTests
     public void ShoveSlowAndEmpBullets()
     {
         // Slot 0 fires up, slot 2 left, slot 4 down.
-        Battle(1, ETURRET.SHOVE, ETURRET.ICEROAD, ETURRET.CROWDCONTROL);
+        Battle(1000, ETURRET.SHOVE, ETURRET.ICEROAD, ETURRET.CROWDCONTROL);
 
         Enemy shoved = Plant(0f, 6f);
         Assert.True(RunUntil(() => shoved.enemyHealth.hp < 1000f, 1f));
@@ -239,6 +260,19 @@ public class BattleTests
         Assert.Equal(new Vector3(4f, -4f, 0f), Pos(stopped));
         Game.Do("wait 0.4");
         Assert.NotEqual(new Vector3(4f, -4f, 0f), Pos(stopped));
+
+        // An EMP also stops a pattern enemy, and a shove that ends during the stun does not lift it.
+        Enemy pattern = Plant(3f, 5f);
+        pattern.StartMoveStraight(Vector3.down);
+        pattern.Shove(Vector3.up);
+        Game.Do("wait 0.1");
+        pattern.Emp(2f);
+        Game.Do("wait 0.6");
+        Vector3 held = Pos(pattern);
+        Game.Do("wait 1.2");
+        Assert.Equal(held, Pos(pattern));
+        Game.Do("wait 0.4");
+        Assert.NotEqual(held, Pos(pattern));
         Clean();
     }
 

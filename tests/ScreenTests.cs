@@ -260,6 +260,9 @@ public class ScreenTests
         Game.Do("send UIManager ShowInappList", "wait 1", "send UIManager UpgradeSceneToMain", "wait 1", "send UIManager MainToUpgradeScene", "wait 1");
         Assert.True(Game.Shown("upgradeCanvas"));
         Assert.False(Game.Shown("inappCanvas"));
+        // So does the shop entered from the high scores.
+        Game.Do("send UIManager ShowInappList", "wait 1", "send UIManager UpgradeSceneToMain", "wait 1", "send UIManager MainToHighScores", "wait 1", "send UIManager HighScoresToUpgrade", "wait 1");
+        Assert.Equal(1f, UI<CanvasGroup>("upgradeCanvas").alpha);
         Clean();
     }
 
