@@ -469,7 +469,7 @@ public class Enemy : MonoBehaviour
                 return;
             }
 
-            // Every move coroutine waits while isMovePause is set; only the shove tween moves the enemy.
+            // Every in-play move coroutine waits while isMovePause is set; only the shove tween moves the enemy.
             isMovePause = true;
 
             transform.DOMove(-moveDir * dist, 0.5f).SetRelative().SetEase(Ease.OutCubic).OnComplete(() =>
